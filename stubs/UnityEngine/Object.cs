@@ -132,7 +132,8 @@ namespace UnityEngine
                 SceneManager.Load();
             }
             // Awake, also on what an Awake creates, then Start
-            for (var woken = Live<MonoBehaviour>().Where(b => !b.awake).ToList(); woken.Count > 0; woken = Live<MonoBehaviour>().Where(b => !b.awake).ToList())
+            List<MonoBehaviour> woken;
+            while ((woken = Live<MonoBehaviour>().Where(b => !b.awake).ToList()).Count > 0)
                 foreach (var b in woken)
                 {
                     b.awake = true;
