@@ -101,11 +101,11 @@ public class GameManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        //if completed level is false start timer coroutine
-        if (P_mvnt.Cmpltd_lvl == false)
+        //if play is pressed and completed level is false start timer coroutine
+        if (play && P_mvnt.Cmpltd_lvl == false)
         {
             // Each new coroutine adds one frame's deltaTime before its first yield, so Timer
-            // advances once per frame while the level is incomplete.
+            // advances once per frame while the level is played and incomplete.
             StartCoroutine(DisplayTime());
         }
         else
@@ -278,6 +278,7 @@ public class GameManager : MonoBehaviour
 
     public void start_game()
     {
+        play = true;
         playbtn.SetActive(false);
         ply_scrn.SetActive(false);
         exit.SetActive(false);

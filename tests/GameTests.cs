@@ -50,7 +50,9 @@ public class GameTests
     public void TimerCountsUntilTheLevelIsDone()
     {
         var gm = Load();
-        Run("wait 1.5");
+        Run("wait 1");
+        Assert.Equal(0, GameManager.Timer);
+        Run("click start_game", "wait 1.5");
         Assert.Equal(1.52f, GameManager.Timer, 3);
         Assert.Equal("2", gm.text.text);
         Run("hit Base");
@@ -128,7 +130,7 @@ public class GameTests
     public void LevelDoneShowsTheWinScreenAndSavesTheTime()
     {
         var gm = Load("LEVEL_2");
-        Run("wait 1.5", "hit Base");
+        Run("click start_game", "wait 1.5", "hit Base");
         Assert.All(new[] { gm.Winscreen, gm.nButton, gm.exit, gm.bsttme, gm.mButton }, o => Assert.True(o.activeSelf));
         Assert.Equal("2", gm.txt.text);
         Assert.False(gm.BG_A.isPlaying);
@@ -143,7 +145,7 @@ public class GameTests
     {
         Load("LEVEL_2");
         PlayerPrefs.SetFloat("Lvl_2", record);
-        Run("wait 1.5", "hit Base");
+        Run("click start_game", "wait 1.5", "hit Base");
         Assert.Equal(kept, PlayerPrefs.GetFloat("Lvl_2"), 3);
     }
 
@@ -153,10 +155,10 @@ public class GameTests
         for (int n = 1; n <= 5; n++)
         {
             var gm = Load("LEVEL_3");
-            Run("wait 1", "click Restart_lv" + n);
+            Run("click start_game", "wait 1", "click Restart_lv" + n);
             Assert.Equal("LEVEL_" + n, Scene());
             Assert.NotSame(gm, Object.FindObjectOfType<GameManager>());
-            Assert.Equal(0.02f, GameManager.Timer, 3);
+            Assert.Equal(0, GameManager.Timer);
         }
     }
 
@@ -167,9 +169,9 @@ public class GameTests
         for (int n = 1; n <= 5; n++)
         {
             Load("LEVEL_" + n);
-            Run("wait 1", "hit Base", "click " + buttons[n - 1]);
+            Run("click start_game", "wait 1", "hit Base", "click " + buttons[n - 1]);
             Assert.Equal("LEVEL_" + (n + 1), Scene());
-            Assert.Equal(0.02f, GameManager.Timer, 3);
+            Assert.Equal(0, GameManager.Timer);
         }
     }
 
